@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using TA.Core.CommonFiles.Global;
 using TA.Core.CommonFiles.Avatar;
 using Automation.ObjectAccessibility;
 using System.Windows.Forms;
-using Automation.ApplicationBase;
 using TA.Core.TaskModel.WindowModel;
 using Automation.ObjectModel;
-using TA.GlobalFunctions.StringFunctions;
-using TA.Core.TaskModel.TestSuite;
-using Automation.ObjectAccessBase;
 using System.IO;
 namespace AAAvatarAccessBridge
 {

@@ -189,6 +189,7 @@ namespace AAAvatarAccessBridge
 
         public void LogInfoToFile(String msg)
         {
+            TA.Common.Log.Write(TA.Common.Log.Modules.AvatarAccessBridge, TA.Common.Log.LogTypes.Info, msg, string.Empty);
         }
 
 

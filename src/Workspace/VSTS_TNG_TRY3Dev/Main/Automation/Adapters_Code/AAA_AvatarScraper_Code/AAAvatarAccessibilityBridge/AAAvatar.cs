@@ -608,7 +608,7 @@ namespace AAAvatarAccessBridge
         {
             try
             {
-                if (currObj.Attributes[AAOABObjectPropertyName.ObjectState.ToString()].ToLower().Contains(commonMethods.StateInVisible))
+                if (currObj.Attributes[AAOABObjectPropertyName.ObjectState.ToString()].ToLower().Contains(commonMethods.StateInVisible.ToLower()))
                 {
                 }
                 else
