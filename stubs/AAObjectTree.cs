@@ -75,21 +75,7 @@ namespace Automation.ObjectAccessibility
             Rectangle bounds = control == window ? window.ClientRectangle : window.RectangleToClient(control.Parent.RectangleToScreen(control.Bounds));
 
             AAObjectNode node = new AAObjectNode();
-            node.objNode = new AAObject();
-            node.objNode.Technology = technology;
-            node.objNode.WindowTitle = window.Text;
-            AddAttribute(node.objNode, AAOABObjectPropertyName.Label.ToString(), control.Text);
-            AddAttribute(node.objNode, AAOABObjectPropertyName.Role.ToString(), role.ToString());
-            AddAttribute(node.objNode, AAOABObjectPropertyName.ObjectType.ToString(), control.GetType().Name);
-            AddAttribute(node.objNode, AppConstants.Attribute.Class, control.GetType().FullName);
-            AddAttribute(node.objNode, AAOABObjectPropertyName.ObjectLeft.ToString(), bounds.Left.ToString());
-            AddAttribute(node.objNode, AAOABObjectPropertyName.ObjectTop.ToString(), bounds.Top.ToString());
-            AddAttribute(node.objNode, AAOABObjectPropertyName.ObjectWidth.ToString(), bounds.Width.ToString());
-            AddAttribute(node.objNode, AAOABObjectPropertyName.ObjectHeight.ToString(), bounds.Height.ToString());
-            AddAttribute(node.objNode, AAOABObjectPropertyName.ObjectPath.ToString(), path);
-            AddAttribute(node.objNode, AAOABObjectPropertyName.ObjectState.ToString(), control.Visible ? "Visible" : "Invisible");
-            node.objNode.Properties.Add(new AAOABObjectProperty("Pattern", role.ToString()));
-            node.objNode.GetAttributeList();
+            node.objNode = CreateObject(window, control.Text, role, control, bounds, path, control.Visible, technology);
             node.objParent = parent;
 
             foreach (object item in items)
@@ -101,7 +87,43 @@ namespace Automation.ObjectAccessibility
                 string childPath = path == string.Empty ? (i + 1).ToString() : path + "|" + (i + 1);
                 node.Children.Add(CreateNode(window, control.Controls[i], node.objNode, childPath, technology));
             }
+            for (int i = 0; i < items.Count; i++)
+            {
+                string itemPath = path == string.Empty ? (control.Controls.Count + i + 1).ToString() : path + "|" + (control.Controls.Count + i + 1);
+                AAObjectNode itemNode = new AAObjectNode();
+                if (control is ListBox)
+                {
+                    Rectangle itemBounds = window.RectangleToClient(control.RectangleToScreen(((ListBox)control).GetItemRectangle(i)));
+                    itemNode.objNode = CreateObject(window, items[i].ToString(), AAOABObjectType.ListItem, items[i], itemBounds, itemPath, true, technology);
+                }
+                else
+                {
+                    itemNode.objNode = CreateObject(window, items[i].ToString(), AAOABObjectType.ComboList, items[i], bounds, itemPath, false, technology);
+                }
+                itemNode.objParent = node.objNode;
+                node.Children.Add(itemNode);
+            }
             return node;
+        }
+
+        private AAObject CreateObject(Control window, string label, AAOABObjectType role, object source, Rectangle bounds, string path, bool visible, AAOABTechnology technology)
+        {
+            AAObject aaObject = new AAObject();
+            aaObject.Technology = technology;
+            aaObject.WindowTitle = window.Text;
+            AddAttribute(aaObject, AAOABObjectPropertyName.Label.ToString(), label);
+            AddAttribute(aaObject, AAOABObjectPropertyName.Role.ToString(), role.ToString());
+            AddAttribute(aaObject, AAOABObjectPropertyName.ObjectType.ToString(), source.GetType().Name);
+            AddAttribute(aaObject, AppConstants.Attribute.Class, source.GetType().FullName);
+            AddAttribute(aaObject, AAOABObjectPropertyName.ObjectLeft.ToString(), bounds.Left.ToString());
+            AddAttribute(aaObject, AAOABObjectPropertyName.ObjectTop.ToString(), bounds.Top.ToString());
+            AddAttribute(aaObject, AAOABObjectPropertyName.ObjectWidth.ToString(), bounds.Width.ToString());
+            AddAttribute(aaObject, AAOABObjectPropertyName.ObjectHeight.ToString(), bounds.Height.ToString());
+            AddAttribute(aaObject, AAOABObjectPropertyName.ObjectPath.ToString(), path);
+            AddAttribute(aaObject, AAOABObjectPropertyName.ObjectState.ToString(), visible ? "Visible" : "Invisible");
+            aaObject.Properties.Add(new AAOABObjectProperty("Pattern", role.ToString()));
+            aaObject.GetAttributeList();
+            return aaObject;
         }
 
         private void AddAttribute(AAObject aaObject, string name, string value)

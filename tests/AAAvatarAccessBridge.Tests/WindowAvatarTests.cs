@@ -36,7 +36,10 @@ namespace AAAvatarAccessBridge.Tests
             hidden.Text = "Hidden";
             hidden.Bounds = new Rectangle(20, 42, 50, 16);
             hidden.Visible = false;
-            form.Controls.AddRange(new Control[] { hidden, label, textBox, comboBox });
+            ListBox listBox = new ListBox();
+            listBox.Items.AddRange(new object[] { "Tea", "Coffee" });
+            listBox.Bounds = new Rectangle(170, 10, 120, 100);
+            form.Controls.AddRange(new Control[] { hidden, label, textBox, comboBox, listBox });
             form.Show();
             Application.DoEvents();
         }
@@ -74,7 +77,7 @@ namespace AAAvatarAccessBridge.Tests
             Assert.Same(avatar, bridge.GetAvatarFromID(avatarID));
             Assert.Equal(Avatar.AvatarTypes.Window, avatar.Type);
             Assert.Equal("Main", avatar.RootNode.Attributes["Label"]);
-            Assert.Equal(new[] { "Hidden", "Name", "Ada", "" }, avatar.RootNode.ChildObjects.ConvertAll(node => node.Attributes["Label"]));
+            Assert.Equal(new[] { "Hidden", "Name", "Ada", "", "" }, avatar.RootNode.ChildObjects.ConvertAll(node => node.Attributes["Label"]));
             ObjectNode textBoxNode = Child(avatar, "Ada");
             Assert.Equal(new[] { "10", "40", "150", "20", "3", "Visible", "Main" }, new[] { "ObjectLeft", "ObjectTop", "ObjectWidth", "ObjectHeight", "ObjectPath", "ObjectState", "WindowTitle" }
                 .Select(name => textBoxNode.Attributes[name]));
@@ -147,6 +150,23 @@ namespace AAAvatarAccessBridge.Tests
             Assert.Equal(new[] { "Main - Common", "Ada - Common" }, names.Values);
             Assert.Equal("Main", bridge.GetAAObjectNodeFromXY(avatarID, 200, 150, out names).objNode.Name);
             Assert.Single(names);
+        }
+
+        [Fact]
+        public void ItemsOfComboBoxesAndListBoxesAreChildObjects()
+        {
+            Avatar avatar;
+            string avatarID = CreateAvatar(out avatar);
+            Dictionary<string, string> names;
+
+            AAObjectNode comboBoxNode = bridge.GetAAObjectNodeFromXY(avatarID, 30, 90, out names);
+            Assert.Equal(AAOABObjectType.ComboBox, comboBoxNode.objNode.Role);
+            Assert.Equal(new[] { "Red", "Blue" }, comboBoxNode.Items.Select(item => item.Item));
+            string comboBoxID = bridge.GetObjectIDFromAAObjectNode(avatarID, comboBoxNode);
+            Assert.Equal(new[] { "Red", "Blue" }, bridge.GetAAObjectNodeFromObjectID(avatarID, comboBoxID).Items.Select(item => item.Item));
+            AAObjectNode itemNode = bridge.GetAAObjectNodeFromXY(avatarID, 180, 15, out names);
+            Assert.Equal("Tea", itemNode.objNode.Name);
+            Assert.Equal(AAOABObjectType.ListItem, itemNode.objNode.Role);
         }
 
         [Fact]
