@@ -78,28 +78,22 @@ namespace Automation.ObjectAccessibility
             node.objNode = CreateObject(window, control.Text, role, control, bounds, path, control.Visible, technology);
             node.objParent = parent;
 
-            foreach (object item in items)
-            {
-                node.Items.Add(new AAObjectItem(item.ToString()));
-            }
             for (int i = 0; i < control.Controls.Count; i++)
             {
-                string childPath = path == string.Empty ? (i + 1).ToString() : path + "|" + (i + 1);
-                node.Children.Add(CreateNode(window, control.Controls[i], node.objNode, childPath, technology));
+                node.Children.Add(CreateNode(window, control.Controls[i], node.objNode, ChildPath(path, i + 1), technology));
             }
             for (int i = 0; i < items.Count; i++)
             {
-                string itemPath = path == string.Empty ? (control.Controls.Count + i + 1).ToString() : path + "|" + (control.Controls.Count + i + 1);
-                AAObjectNode itemNode = new AAObjectNode();
+                node.Items.Add(new AAObjectItem(items[i].ToString()));
+                Rectangle itemBounds = bounds;
+                AAOABObjectType itemRole = AAOABObjectType.ComboList;
                 if (control is ListBox)
                 {
-                    Rectangle itemBounds = window.RectangleToClient(control.RectangleToScreen(((ListBox)control).GetItemRectangle(i)));
-                    itemNode.objNode = CreateObject(window, items[i].ToString(), AAOABObjectType.ListItem, items[i], itemBounds, itemPath, true, technology);
+                    itemBounds = window.RectangleToClient(control.RectangleToScreen(((ListBox)control).GetItemRectangle(i)));
+                    itemRole = AAOABObjectType.ListItem;
                 }
-                else
-                {
-                    itemNode.objNode = CreateObject(window, items[i].ToString(), AAOABObjectType.ComboList, items[i], bounds, itemPath, false, technology);
-                }
+                AAObjectNode itemNode = new AAObjectNode();
+                itemNode.objNode = CreateObject(window, items[i].ToString(), itemRole, items[i], itemBounds, ChildPath(path, control.Controls.Count + i + 1), control is ListBox, technology);
                 itemNode.objParent = node.objNode;
                 node.Children.Add(itemNode);
             }
@@ -124,6 +118,11 @@ namespace Automation.ObjectAccessibility
             aaObject.Properties.Add(new AAOABObjectProperty("Pattern", role.ToString()));
             aaObject.GetAttributeList();
             return aaObject;
+        }
+
+        private string ChildPath(string path, int number)
+        {
+            return path == string.Empty ? number.ToString() : path + "|" + number;
         }
 
         private void AddAttribute(AAObject aaObject, string name, string value)
