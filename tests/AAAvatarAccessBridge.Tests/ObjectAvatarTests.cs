@@ -81,6 +81,11 @@ namespace AAAvatarAccessBridge.Tests
             Assert.Equal(other.Name, avatar.Name);
             Assert.Same(other.RootNode, avatar.RootNode);
             Assert.Equal(other.Image.Size, avatar.Image.Size);
+
+            string noImageID, noImageObjectID;
+            Avatar noImage = bridge.CreateObjectAvatar(Window("Main"), null, Node("Help"), Technology(), false, out noImageID, out noImageObjectID);
+            avatar = bridge.UpdateAvatar(avatar.ID, noImage);
+            Assert.Equal(new object[] { "Main - Help", noImageID, null }, new object[] { avatar.Name, avatar.ID, avatar.Image });
         }
 
         [Fact]
@@ -115,6 +120,25 @@ namespace AAAvatarAccessBridge.Tests
             Assert.True(bridge.IsObjectAvatarPresent(sameCriteria, out info, "", null, true));
             Assert.False(bridge.IsObjectAvatarPresent(otherCriteria, out info, "", null, true));
             Assert.True(bridge.IsObjectAvatarPresent(otherCriteria, out info));
+        }
+
+        [Fact]
+        public void IsObjectAvatarPresentChecksThePathAndCriteriaOfChildObjects()
+        {
+            string objectID;
+            string avatarID = ObjectAvatar(bridge, "Panel", out objectID);
+            AAObjectNode panel = Node("Panel");
+            panel.Children.Add(Node("Ok", AAOABObjectType.Common, "Button"));
+            bridge.UpdateObjectAvatar(Window("Main"), Image(), panel, Technology(), avatarID);
+            AvatarCmdSaveInfo info;
+            AAObjectNode otherPath = Node("Ok");
+            otherPath.objNode.Attributes.Find(attribute => attribute.Name == "ObjectPath").Value = "1|3";
+            AAObjectNode otherCriteria = Node("Ok");
+            otherCriteria.SearchCriteria = new List<object> { "Pattern" };
+
+            Assert.True(bridge.IsObjectAvatarPresent(Node("Ok"), out info));
+            Assert.False(bridge.IsObjectAvatarPresent(otherPath, out info));
+            Assert.False(bridge.IsObjectAvatarPresent(otherCriteria, out info, "", null, true));
         }
 
         [Fact]
@@ -170,10 +194,14 @@ namespace AAAvatarAccessBridge.Tests
         {
             string objectID;
             string avatarID = ObjectAvatar(bridge, "Ok", out objectID);
-            AAObjectNode node = bridge.GetAAObjectNodeFromObjectID(avatarID, objectID);
+            string otherObjectID;
+            ObjectAvatar(bridge, "Cancel", out otherObjectID);
+            Avatar avatar = bridge.GetAvatarFromID(avatarID);
+            AAObjectNode node = bridge.GetAAObjectNodeFromObjectID(avatar, objectID);
             node.objNode.Attributes.Find(attribute => attribute.Name == "Label").Value = "Saved";
 
-            bridge.SaveAAObjectNodeToAvatar(avatarID, objectID, node);
+            Assert.Same(avatar, bridge.SaveAAObjectNodeToAvatar(avatarID, objectID, node));
+            Assert.Same(avatar, bridge.SaveAAObjectNodeToAvatar(avatar, objectID, node));
 
             Assert.Equal("Saved", bridge.GetAAObjectFromObjectID(avatarID, objectID).Name);
         }

@@ -138,6 +138,22 @@ namespace AAAvatarAccessBridge.Tests
         }
 
         [Fact]
+        public void OneAAAvatarAnswersEachLookUpAfresh()
+        {
+            Avatar avatar;
+            CreateAvatar(out avatar);
+            string textBoxID = Child(avatar, "Ada").Attributes["ObjectId"];
+            AAAvatar aaAvatar = new AAAvatar(avatar);
+
+            aaAvatar.GetAvatarFirstChild();
+            Assert.Equal("Ada", aaAvatar.GetAAObjectNodeFromObjectID(textBoxID).objNode.Name);
+            Assert.Equal("Main", avatar.RootNode.Attributes["Label"]);
+            Assert.Equal(5, avatar.RootNode.ChildObjects.Count);
+            Assert.Equal("Main", aaAvatar.GetAAObjectNodeListFromXY(200, 150, new Dictionary<string, string>()).objNode.Name);
+            Assert.Null(aaAvatar.GetAAObjectNodeFromObjectID("no such object"));
+        }
+
+        [Fact]
         public void ObjectAtAPointIsTheSmallestVisibleOne()
         {
             Avatar avatar;

@@ -111,11 +111,7 @@ namespace AAAvatarAccessBridge
                 newAvatar.Technology = currAvatar.Technology;
                 newAvatar.Platform = currAvatar.Platform;
                 newAvatar.ApplicationType = currAvatar.ApplicationType;
-                using (MemoryStream ms = new MemoryStream())
-                {
-                    currAvatar.Image.Save(ms, System.Drawing.Imaging.ImageFormat.Bmp);
-                    newAvatar.Image = Image.FromStream(ms);
-                }
+                newAvatar.Image = ConvertRowImageToBitmap(currAvatar.Image);
 
                 newAvatar.ID = currAvatar.ID;
                 newAvatar.UpdateID = currAvatar.UpdateID;
@@ -176,6 +172,7 @@ namespace AAAvatarAccessBridge
                 MemoryStream memoryStream = new MemoryStream();
 
                 rowImage.Save(memoryStream, ImageFormat.Bmp);
+                memoryStream.Position = 0;
 
                 mappedObject = new Bitmap(1, 1);
                 mappedObject = Image.FromStream(memoryStream);

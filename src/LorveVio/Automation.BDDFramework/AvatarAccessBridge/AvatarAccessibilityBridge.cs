@@ -612,7 +612,7 @@ namespace AAAvatarAccessBridge
             {
                 sAABLastErrorText = "Avatar object is Null";
             }
-            return avatarObj;
+            return avatar;
         }
 
         /// <summary>
@@ -629,7 +629,7 @@ namespace AAAvatarAccessBridge
             {
                 SaveAAObjectNodeToAvatar(avatar, objID, objToSave);
             }
-            return avatarObj;
+            return avatar;
         }
 
         /// <summary>

@@ -161,6 +161,7 @@ namespace AAAvatarAccessBridge
         public AAObjectNode GetAAObjectNodeFromObjectID(string objID)
         {
             AAObjectNode retObjectNode = null;
+            _returnObject = null;
             if (_rootNode.Attributes[AAOABObjectPropertyName.ObjectId.ToString()].Equals(objID))
             {
                 SetAAObjectNodeObjectParentAndChild(_rootNode, _rootNode);
@@ -180,6 +181,7 @@ namespace AAAvatarAccessBridge
         {
             AAObjectNode retObjectNode = new AAObjectNode();
             ObjectNode returnObject = new ObjectNode();
+            _returnObject = null;
 
             if (_avatar.Type == Avatar.AvatarTypes.ApplicationAvatar )
             {
@@ -424,14 +426,8 @@ namespace AAAvatarAccessBridge
                 var attr = currObject.Attributes[AAOABObjectPropertyName.ObjectId.ToString()];
                 if (objID.Equals(attr))
                 {
-                    if (_returnObject == null)
-                    {
-                        _returnObject = new ObjectNode();
-                    }
-                    if (_parentOfObject == null)
-                    {
-                        _parentOfObject = new ObjectNode();
-                    }
+                    _returnObject = new ObjectNode();
+                    _parentOfObject = new ObjectNode();
                     _returnObject.ChildObjects = currObject.ChildObjects;
 
                     commonMethods.SetObjectNodeAttributesAndProperties(_returnObject, currObject);
@@ -594,7 +590,7 @@ namespace AAAvatarAccessBridge
             {
                 for (int i = 0; i < obj.ChildObjects.Count; i++)
                 {
-                    findObject = FindObjectsIDinAvatar(obj.ChildObjects[i], searchedNode, obj);
+                    findObject = FindObjectsIDinAvatar(obj.ChildObjects[i], searchedNode, obj, isFromObjectAvatarPresent, seachedCriteria1);
                     if (findObject != null)
                     {
                         break;
