@@ -107,7 +107,7 @@ try{
                 avatar.WindowTitle = windowTitle;
                 avatar.WindowTitleID = new CommonMethods().CreateUniqueID().ToString();
 
-                if (avatar.Type == Avatar.AvatarTypes.AenW)
+                if (avatar.Type == Avatar.AvatarTypes.Window)
                 {
                     avatar.Name = windowTitle;
                 }
@@ -264,7 +264,7 @@ try{
                 {
                     foreach (Avatar avt in aaAvatarFile.Avatars)
                     {
-                        if (avt.Type == Avatar.AvatarTypes.CwE && !avt.ID.Equals(selectedAvatarID) && !ignoreAvatarIds.Contains(avt.ID) && wndStruct.Title.Equals(avt.WindowTitle))
+                        if (avt.Type == Avatar.AvatarTypes.Object && !avt.ID.Equals(selectedAvatarID) && !ignoreAvatarIds.Contains(avt.ID) && wndStruct.Title.Equals(avt.WindowTitle))
                         {
                             AAAvatar aaAvt = new AAAvatar(avt);
                             string objectID = aaAvt.GetObjectIDFromAAObjectNode(aaObjectNode, true, checkSearchedCriteria);
@@ -303,7 +303,7 @@ try{
             {
                 foreach (Avatar avt in aaAvatarFile.Avatars)
                 {
-                    if (avt.Type == Avatar.AvatarTypes.CwE && !avt.ID.Equals(selectedAvatarID) && !ignoreAvatarIds.Contains(avt.ID))
+                    if (avt.Type == Avatar.AvatarTypes.Object && !avt.ID.Equals(selectedAvatarID) && !ignoreAvatarIds.Contains(avt.ID))
                     {
                         AAAvatar aaAvt = new AAAvatar(avt);
                         string objectID = aaAvt.GetObjectIDFromAAObjectNode(aaObjectNode, true, checkSearchedCriteria);

@@ -133,7 +133,7 @@ namespace AAAvatarAccessBridge
                         CommonMethodsObj.SetObjectNodeFromAAObjectNode(objectnode, aaObjectNode);
                         CommonMethodsObj.SetObjectRootNodeChildFromAAObjectNodeItems(objectnode, aaObjectNode);
 
-                        objectID = objectnode.Attributes[AAOABObjectPropertyName.AAOBJPROP_AUTOID.ToString()];
+                        objectID = objectnode.Attributes[AAOABObjectPropertyName.ObjectId.ToString()];
 
                         avatarObj.RootNode = objectnode;
                         avatarID = avatarObj.ID;
@@ -1074,8 +1074,8 @@ namespace AAAvatarAccessBridge
                 CommonMethodsObj.SetObjectRootNodeFromAAObjectNodeTree(objectnode, aaObjectNode);
                 AAAvatar aaavatar = new AAAvatar(avatarObj);
 
-                string id = avatarObj.RootNode.Attributes[AAOABObjectPropertyName.AAOBJPROP_AUTOID.ToString()];
-                objectnode.Attributes[AAOABObjectPropertyName.AAOBJPROP_AUTOID.ToString()] = id;
+                string id = avatarObj.RootNode.Attributes[AAOABObjectPropertyName.ObjectId.ToString()];
+                objectnode.Attributes[AAOABObjectPropertyName.ObjectId.ToString()] = id;
                 avatarObj.RootNode = objectnode;
             }
             return avatarObj;

@@ -1,8 +1,7 @@
 namespace Automation.ObjectModel
 {
     /// <summary>
-    /// The names of the attributes and properties of an accessibility object.
-    /// AAOBJPROP_AUTOID is the other name of ObjectId.
+    /// The names of the attributes and properties of an accessibility object
     /// </summary>
     public enum AAOABObjectPropertyName
     {
@@ -10,7 +9,6 @@ namespace Automation.ObjectModel
         Value,
         ControlTypeForCapture,
         ObjectId,
-        AAOBJPROP_AUTOID = ObjectId,
         Label,
         Role,
         ObjectType,

@@ -10,14 +10,12 @@ namespace TA.Core.CommonFiles.Avatar
     public class Avatar
     {
         /// <summary>
-        /// The kinds of avatar. AenW is the other name of Window and CwE the other name of Object.
+        /// The kinds of avatar
         /// </summary>
         public enum AvatarTypes
         {
             Window,
             Object,
-            AenW = Window,
-            CwE = Object,
             ApplicationAvatar
         }
 

@@ -147,7 +147,7 @@ namespace AAAvatarAccessBridge.Tests
             string objectID;
             string avatarID = ObjectAvatar(bridge, "Ok", out objectID);
 
-            Assert.True(bridge.IsAvatarPresent("Main - Ok", Avatar.AvatarTypes.CwE));
+            Assert.True(bridge.IsAvatarPresent("Main - Ok", Avatar.AvatarTypes.Object));
             Assert.False(bridge.IsAvatarPresent("Main - Ok", Avatar.AvatarTypes.Window));
             Assert.False(bridge.IsAvatarPresent("Main - Ok", Avatar.AvatarTypes.Object, avatarID));
             Assert.False(bridge.IsAvatarPresent("Main - Ok", Avatar.AvatarTypes.Object, "", new List<string> { avatarID }));
