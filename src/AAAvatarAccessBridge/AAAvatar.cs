@@ -39,13 +39,13 @@ namespace AAAvatarAccessBridge
                 commonMethods.SetObjectNodeFromAAObjectNode(searchedNode, aaObjectNode);
 
                 ObjectNode retObject = null;
-                List<object> seachedCriteria1 = null;
+                List<object> nodeSearchCriteria = null;
                 if (checkSerachedCriteria)
                 {
                     GetSearchCriteriaList();
-                    seachedCriteria1 = aaObjectNode.SearchCriteria;
+                    nodeSearchCriteria = aaObjectNode.SearchCriteria;
                 }
-                retObject = FindObjectsIDinAvatar(_rootNode, searchedNode, _rootNode, isFromObjectAvatarPresent, seachedCriteria1 );
+                retObject = FindSearchedNodeInAvatar(_rootNode, searchedNode, _rootNode, isFromObjectAvatarPresent, nodeSearchCriteria );
                 if(retObject != null)
                 {
                     objID = retObject.Attributes[AAOABObjectPropertyName.ObjectId.ToString()];
@@ -66,7 +66,7 @@ namespace AAAvatarAccessBridge
                 commonMethods.SetObjectNodeFromAAObjectNode(searchedNode, aaObjectNode);
 
                 ObjectNode retObject = null;
-                retObject = FindObjectsIDinAvatar(_rootNode, searchedNode, _rootNode);
+                retObject = FindSearchedNodeInAvatar(_rootNode, searchedNode, _rootNode);
                 if (retObject != null)
                 {
                     objID = retObject.Attributes[AAOABObjectPropertyName.ObjectId.ToString()];
@@ -119,8 +119,7 @@ namespace AAAvatarAccessBridge
                 {
                     return scrImage;
                 }
-                Bitmap img2 = scrImage.Clone(cutangle, scrImage.PixelFormat);
-                img = img2 as Image;
+                img = scrImage.Clone(cutangle, scrImage.PixelFormat);
                 
               
 
@@ -180,7 +179,6 @@ namespace AAAvatarAccessBridge
         public AAObjectNode GetAAObjectNodeListFromXY(int x, int y, Dictionary<string, string> idNameDict)
         {
             AAObjectNode retObjectNode = new AAObjectNode();
-            ObjectNode returnObject = new ObjectNode();
             _returnObject = null;
 
             if (_avatar.Type == Avatar.AvatarTypes.ApplicationAvatar )
@@ -226,7 +224,7 @@ namespace AAAvatarAccessBridge
         {
             windowStruct = new WindowStructure();
             windowStruct.ApplicationPath = _avatar.ApplicationPath;
-            windowStruct.Handle = (IntPtr)_avatar.WindowHandle;
+            windowStruct.Handle = _avatar.WindowHandle;
             windowStruct.Location.X = _avatar.WindowLeft;
             windowStruct.Location.Y = _avatar.WindowTop;
             windowStruct.Title = _avatar.WindowTitle;
@@ -254,22 +252,22 @@ namespace AAAvatarAccessBridge
         public AAObjectNode ConvertObjectNodeToAAObjectNode()
         {
             AAObjectNode aaObjectNode = default(AAObjectNode);
-            List<AAOABObjectProperty> props, allAttributes;
+            List<AAOABObjectProperty> attributes, properties;
             aaObjectNode = new AAObjectNode();
-            props = GetObjectProperties(_returnObject);
-            allAttributes = GetObjectAllAttributes(_returnObject);
-            aaObjectNode.objNode = new AAObject(props, allAttributes);
+            attributes = GetObjectAttributes(_returnObject);
+            properties = GetObjectProperties(_returnObject);
+            aaObjectNode.objNode = new AAObject(attributes, properties);
             aaObjectNode.objNode.Technology = GetTechnologyFromAvatar();
-            var resultAttr = allAttributes.Find(s =>s.Name.Equals(AAOABObjectPropertyName.ApplicationType.ToString()));
+            var resultAttr = properties.Find(s =>s.Name.Equals(AAOABObjectPropertyName.ApplicationType.ToString()));
             if (resultAttr != null)
             {
                 aaObjectNode.objNode.Technology.techType =  (AAOABTechnologyType)Enum.Parse(typeof(AAOABTechnologyType), resultAttr.Value);
             }
             aaObjectNode.objNode.WindowTitle = GetWindowTitle();
             aaObjectNode.Items = new List<AAObjectItem>(GetItemsForAAObject(_returnObject));
+            var parentAttributes = GetObjectAttributes(_parentOfObject);
             var parentProperties = GetObjectProperties(_parentOfObject);
-            var parentAllAttributes = GetObjectAllAttributes(_parentOfObject);
-            aaObjectNode.objParent = new AAObject(parentProperties, parentAllAttributes);
+            aaObjectNode.objParent = new AAObject(parentAttributes, parentProperties);
             aaObjectNode.objParent.Technology = GetTechnologyFromAvatar();
             aaObjectNode.objParent.WindowTitle = GetWindowTitle();
             return aaObjectNode;
@@ -290,16 +288,16 @@ namespace AAAvatarAccessBridge
         }
         #region Private Methods
 
-        private void UpdateAvatarRootNodeAttrForProps(ObjectNode newObjectRootNode, ObjectNode _rootNode, bool isFirstChnage = false)
+        private void UpdateAvatarRootNodeAttrForProps(ObjectNode newObjectRootNode, ObjectNode avatarNode, bool isFirstChnage = false)
         {
             ObjectNode tempNodeSrc = null;
             if (!isFirstChnage)
             {
-                tempNodeSrc = FindNodeInDestinationRootNodeFromSource(_rootNode, newObjectRootNode);
+                tempNodeSrc = FindNodeInDestinationRootNodeFromSource(avatarNode, newObjectRootNode);
                 if (tempNodeSrc == null)
                 {
                     commonMethods.LogInfoToFile("Searchig in all the childs of child");
-                    tempNodeSrc = SearchNodeInDestinationRootNodeInAllChildFromSource(this._rootNode, newObjectRootNode);
+                    tempNodeSrc = SearchNodeInDestinationRootNodeInAllChildFromSource(_rootNode, newObjectRootNode);
                 }
 
                 if (tempNodeSrc != null)
@@ -313,13 +311,13 @@ namespace AAAvatarAccessBridge
             for (int i = 0; i < newObjectRootNode.ChildObjects.Count; i++)
             {
                 ObjectNode tempNode;
-                if (_rootNode.ChildObjects.Count > i)
+                if (avatarNode.ChildObjects.Count > i)
                 {
-                    tempNode = _rootNode.ChildObjects[i];
+                    tempNode = avatarNode.ChildObjects[i];
                 }
                 else
                 {
-                    tempNode = _rootNode;
+                    tempNode = avatarNode;
                 }
 
                 UpdateAvatarRootNodeAttrForProps(newObjectRootNode.ChildObjects[i], tempNode);
@@ -404,11 +402,11 @@ namespace AAAvatarAccessBridge
 
         private AAObject ConvertObjectNodeToAAObject(ObjectNode returnObject)
         {
-            List<AAOABObjectProperty> props = GetObjectProperties(returnObject);
-            List<AAOABObjectProperty> allAttributes = GetObjectAllAttributes(returnObject);
-            AAObject tmpObject = new AAObject(props, allAttributes);
+            List<AAOABObjectProperty> attributes = GetObjectAttributes(returnObject);
+            List<AAOABObjectProperty> properties = GetObjectProperties(returnObject);
+            AAObject tmpObject = new AAObject(attributes, properties);
             tmpObject.Technology = GetTechnologyFromAvatar();
-            var resultAttr = allAttributes.Find(s => s.Name.Equals(AAOABObjectPropertyName.ApplicationType.ToString()));
+            var resultAttr = properties.Find(s => s.Name.Equals(AAOABObjectPropertyName.ApplicationType.ToString()));
             if (resultAttr != null)
             {
                 tmpObject.Technology.techType = (AAOABTechnologyType)Enum.Parse(typeof(AAOABTechnologyType), resultAttr.Value);
@@ -546,7 +544,7 @@ namespace AAAvatarAccessBridge
             return retResult;
         }
 
-        private ObjectNode FindObjectsIDinAvatar(ObjectNode obj, ObjectNode searchedNode, ObjectNode parentNode, bool isFromObjectAvatarPresent = false, List<object> seachedCriteria1 = null)
+        private ObjectNode FindSearchedNodeInAvatar(ObjectNode obj, ObjectNode searchedNode, ObjectNode parentNode, bool isFromObjectAvatarPresent = false, List<object> nodeSearchCriteria = null)
         {
             ObjectNode findObject = null;
             if (obj.Attributes[AAOABObjectPropertyName.Label.ToString()].Equals(searchedNode.Attributes[AAOABObjectPropertyName.Label.ToString()])
@@ -562,9 +560,9 @@ namespace AAAvatarAccessBridge
                 {
                     if (obj.Attributes[AAOABObjectPropertyName.ObjectPath.ToString()].Equals(searchedNode.Attributes[AAOABObjectPropertyName.ObjectPath.ToString()]))
                     {
-                        if (seachedCriteria1 != null)
+                        if (nodeSearchCriteria != null)
                         {
-                            if (IsObjectPresentInForTheSearchedCriteria(obj, searchedNode, seachedCriteria1))
+                            if (IsObjectPresentInForTheSearchedCriteria(obj, searchedNode, nodeSearchCriteria))
                             {
                                 findObject = obj;
                                 _parentOfObject = parentNode;
@@ -590,7 +588,7 @@ namespace AAAvatarAccessBridge
             {
                 for (int i = 0; i < obj.ChildObjects.Count; i++)
                 {
-                    findObject = FindObjectsIDinAvatar(obj.ChildObjects[i], searchedNode, obj, isFromObjectAvatarPresent, seachedCriteria1);
+                    findObject = FindSearchedNodeInAvatar(obj.ChildObjects[i], searchedNode, obj, isFromObjectAvatarPresent, nodeSearchCriteria);
                     if (findObject != null)
                     {
                         break;
@@ -636,11 +634,11 @@ namespace AAAvatarAccessBridge
                                     bool isReplace = true;
                                     if (_returnObject != null)
                                     {
-                                        int prevWidth = Convert.ToInt32(_returnObject.Attributes[AAOABObjectPropertyName.ObjectWidth.ToString()]) * Convert.ToInt32(_returnObject.Attributes[AAOABObjectPropertyName.ObjectHeight.ToString()]);
-                                        int newWidth = Convert.ToInt32(currObj.Attributes[AAOABObjectPropertyName.ObjectWidth.ToString()]) * Convert.ToInt32(currObj.Attributes[AAOABObjectPropertyName.ObjectHeight.ToString()]);
-                                        if (prevWidth > 0)
+                                        int prevArea = Convert.ToInt32(_returnObject.Attributes[AAOABObjectPropertyName.ObjectWidth.ToString()]) * Convert.ToInt32(_returnObject.Attributes[AAOABObjectPropertyName.ObjectHeight.ToString()]);
+                                        int newArea = Convert.ToInt32(currObj.Attributes[AAOABObjectPropertyName.ObjectWidth.ToString()]) * Convert.ToInt32(currObj.Attributes[AAOABObjectPropertyName.ObjectHeight.ToString()]);
+                                        if (prevArea > 0)
                                         {
-                                            if (prevWidth < newWidth)
+                                            if (prevArea < newArea)
                                             {
                                                 isReplace = false;
                                             }
@@ -696,7 +694,7 @@ namespace AAAvatarAccessBridge
             return windowTitle;
         }
 
-        private List<AAOABObjectProperty> GetObjectProperties(ObjectNode returnObject)
+        private List<AAOABObjectProperty> GetObjectAttributes(ObjectNode returnObject)
         {
             List<AAOABObjectProperty> retResult = new List<AAOABObjectProperty>();
             if (returnObject.Attributes.Count != 0)
@@ -711,7 +709,7 @@ namespace AAAvatarAccessBridge
             return retResult;
         }
 
-        private List<AAOABObjectProperty> GetObjectAllAttributes(ObjectNode returnObject)
+        private List<AAOABObjectProperty> GetObjectProperties(ObjectNode returnObject)
         {
             List<AAOABObjectProperty> retResult = new List<AAOABObjectProperty>();
             if (returnObject.Properties.Count != 0)
