@@ -18,7 +18,7 @@ namespace AAAvatarAccessBridge
         private AvatarFile avatarFileObj;
         private Avatar avatarObj;
         private CommonMethods CommonMethodsObj;
-        private AAAvatarFile AvatarFileObj;
+        private AAAvatarFile aaAvatarFileObj;
         private string sAABLastErrorCode;
         private string sAABLastErrorText;
         private int mnextWindowNameCounter;
@@ -36,7 +36,7 @@ namespace AAAvatarAccessBridge
             {
                 avatarFileObj = aFile;
                 CommonMethodsObj = new CommonMethods();
-                AvatarFileObj = new AAAvatarFile(avatarFileObj);
+                aaAvatarFileObj = new AAAvatarFile(avatarFileObj);
             }
             else
             {
@@ -80,14 +80,13 @@ namespace AAAvatarAccessBridge
                     if (aaObj != null)
                     {
                         ObjectNode eObjectnode = new ObjectNode();
-                        AAAvatar avatar = new AAAvatar(avatarObj);
                         CommonMethodsObj.SetObjectNodeFromAAObjectNode(eObjectnode, aaObj);// For Window we need only matching criteria attributes so for that calling this method insted of SetObjectRootNodeFromAAObjectNode(eObjectnode, aaObj);
                         CommonMethodsObj.SetObjectRootNodeFromAAObjectNodeTree(eObjectnode, aaObj);
                         avatarObj.RootNode = eObjectnode;
                         avatarID = avatarObj.ID;
                         if (isAddToFile)
                         {
-                            AvatarFileObj.AddAvatarToFile(avatarObj);
+                            aaAvatarFileObj.AddAvatarToFile(avatarObj);
                         }
                     }
                     else
@@ -140,7 +139,7 @@ namespace AAAvatarAccessBridge
 
                         if (isAddToFile)
                         {
-                            AvatarFileObj.AddAvatarToFile(avatarObj);
+                            aaAvatarFileObj.AddAvatarToFile(avatarObj);
                         }
                     }
                     else
@@ -176,7 +175,7 @@ namespace AAAvatarAccessBridge
             avatarCmdInfo.updateId = string.Empty;
             if (avatarFileObj != null && aaObjNode != null)
             {
-                if (AvatarFileObj.IsObjectAvatarWithAAObjectNodePresent(aaObjNode, out avatarCmdInfo, selectedAvatarID, ignoreAvatarIds, checkSearchedCriteria))
+                if (aaAvatarFileObj.IsObjectAvatarWithAAObjectNodePresent(aaObjNode, out avatarCmdInfo, selectedAvatarID, ignoreAvatarIds, checkSearchedCriteria))
                 {
                     result = true;
                 }
@@ -192,7 +191,7 @@ namespace AAAvatarAccessBridge
             avatarCmdInfo.updateId = string.Empty;
             if (avatarFileObj != null && aaObjNode != null)
             {
-                if (AvatarFileObj.IsObjectAvatarWithAAObjectNodePresent(aaObjNode, out avatarCmdInfo, selectedAvatarID, ingnoreAvatarIds, wndStruct, checkSearchedCriteria))
+                if (aaAvatarFileObj.IsObjectAvatarWithAAObjectNodePresent(aaObjNode, out avatarCmdInfo, selectedAvatarID, ingnoreAvatarIds, wndStruct, checkSearchedCriteria))
                 {
                     result = true;
                 }
@@ -210,7 +209,7 @@ namespace AAAvatarAccessBridge
         public bool IsAvatarPresent(string windowName, Avatar.AvatarTypes avatarType, string selectedAvatarID = "", List<string> ignoreAvatarIds = null)
         {
             bool result = false;
-            result = AvatarFileObj.IsAvatarPresent(windowName, avatarType, selectedAvatarID, ignoreAvatarIds);
+            result = aaAvatarFileObj.IsAvatarPresent(windowName, avatarType, selectedAvatarID, ignoreAvatarIds);
             return result;
         }
 
@@ -223,7 +222,7 @@ namespace AAAvatarAccessBridge
         public bool IsAvatarPresent(string avatarID)
         {
             bool result = false;
-            result = AvatarFileObj.IsAvatarPresent(avatarID);
+            result = aaAvatarFileObj.IsAvatarPresent(avatarID);
             return result;
         }
         /// <summary>
@@ -235,7 +234,7 @@ namespace AAAvatarAccessBridge
         public string GetObjectIDFromAAObjectNode(string avatarID, AAObjectNode aaObjectNode)
         {
             string objNode = string.Empty;
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             AAAvatar avatar = new AAAvatar(avatarObj);
             objNode = avatar.GetObjectIDFromAAObjectNode(aaObjectNode, false, false);
             return objNode;
@@ -250,7 +249,7 @@ namespace AAAvatarAccessBridge
         public string GetObjectIDAndAAObjectNodeFromAAObjectNode(string avatarID, AAObjectNode aaObjectNode, out AAObjectNode retAAObjectNode)
         {
             string objNode = string.Empty;
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             AAAvatar avatar = new AAAvatar(avatarObj);
             objNode = avatar.GetObjectIDAndAAObjectFromAAObjectNode(aaObjectNode,out retAAObjectNode);
             return objNode;
@@ -259,7 +258,7 @@ namespace AAAvatarAccessBridge
         public AAObject GetAAObjectFromObjectID(string avatarID, string objID)
         {
             AAObject aaObj = new AAObject();
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             AAAvatar avatar = new AAAvatar(avatarObj);
             aaObj = avatar.GetAAObjectFromObjectID(objID);
             return aaObj;
@@ -276,15 +275,15 @@ namespace AAAvatarAccessBridge
         public AAObjectNode GetAAObjectNodeFromXY(Avatar avatar, int x, int y, out Dictionary<string, string> NameIDDict)
         {
             AAObjectNode objInfo = new AAObjectNode();
-            Dictionary<string, string> NameIDDict1 = new Dictionary<string, string>();
+            Dictionary<string, string> idNameDict = new Dictionary<string, string>();
             NameIDDict = null;
             if (avatar != null)
             {
                 try
                 {
                     AAAvatar avatarObj = new AAAvatar(avatar);
-                    objInfo = avatarObj.GetAAObjectNodeListFromXY(x, y, NameIDDict1);
-                    NameIDDict = NameIDDict1;
+                    objInfo = avatarObj.GetAAObjectNodeListFromXY(x, y, idNameDict);
+                    NameIDDict = idNameDict;
                 }
                 catch (Exception ex)
                 {
@@ -310,7 +309,7 @@ namespace AAAvatarAccessBridge
         public AAObjectNode GetAAObjectNodeFromXY(string avatarID, int x, int y, out Dictionary<string, string> NameIDDict)
         {
             AAObjectNode objInfo = new AAObjectNode();
-            Avatar avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             if (avatarObj != null)
             {
                 objInfo = GetAAObjectNodeFromXY(avatarObj, x, y, out NameIDDict);
@@ -361,7 +360,7 @@ namespace AAAvatarAccessBridge
         public AAObjectNode GetFirstChildFromAvatar(string avatarID)
         {
             AAObjectNode objNode = null;
-            Avatar avatar = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatar = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             if (avatar != null)
             {
                 objNode = GetFirstChildFromAvatar(avatar);
@@ -379,7 +378,7 @@ namespace AAAvatarAccessBridge
             AvatarInfo avatarInfoObj = new AvatarInfo();
             try
             {
-                Avatar avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+                Avatar avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
                 avatarInfoObj.AvatarID = avatarObj.ID;
                 avatarInfoObj.AvatarName = avatarObj.Name;
                 avatarInfoObj.WindowTitle = avatarObj.WindowTitle;
@@ -431,7 +430,7 @@ namespace AAAvatarAccessBridge
         public bool UpdateAvatarImage(string avatarID, Image avatarImage)
         {
             bool result = false;
-            Avatar avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             result = UpdateAvatarImage(avatarObj, avatarImage);
             return result;
         }
@@ -447,7 +446,7 @@ namespace AAAvatarAccessBridge
             if (avatar != null)
             {
                 Image img = CommonMethodsObj.ConvertRowImageToBitmap(avatarImage);
-                result = AvatarFileObj.UpdateAvatarImage(avatar, img);
+                result = aaAvatarFileObj.UpdateAvatarImage(avatar, img);
             }
             else
             {
@@ -465,7 +464,7 @@ namespace AAAvatarAccessBridge
         public bool UpdateAvatarTitle(string avatarID, string windowTitle)
         {
             bool result = false;
-            Avatar avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             result = UpdateAvatarTitle(avatarObj, windowTitle);
             return result;
         }
@@ -481,7 +480,7 @@ namespace AAAvatarAccessBridge
             bool result = false;
             if (avatar != null)
             {
-                result = AvatarFileObj.UpdateAvatarTitle(avatar, windowTitle);
+                result = aaAvatarFileObj.UpdateAvatarTitle(avatar, windowTitle);
             }
             else
             {
@@ -499,7 +498,7 @@ namespace AAAvatarAccessBridge
             bool result = false;
             if (avatarToAdd != null)
             {
-                result = AvatarFileObj.AddAvatarToFile(avatarToAdd);
+                result = aaAvatarFileObj.AddAvatarToFile(avatarToAdd);
             }
             else
             {
@@ -514,14 +513,14 @@ namespace AAAvatarAccessBridge
         public bool SaveAvatarFile()
         {
             bool result = false;
-            result = AvatarFileObj.SaveAvatarFile();
+            result = aaAvatarFileObj.SaveAvatarFile();
             return result;
         }
 
         public bool SaveAvatarFile(string path)
         {
             bool result = false;
-            result = AvatarFileObj.SaveAvatarFile(path);
+            result = aaAvatarFileObj.SaveAvatarFile(path);
             return result;
         }
         /// <summary>
@@ -532,7 +531,7 @@ namespace AAAvatarAccessBridge
         public bool DeleteAvatarsFromFile(String[] avatarID)
         {
             bool result = false;
-            result = AvatarFileObj.DeleteAvatarsFromFile(avatarID);
+            result = aaAvatarFileObj.DeleteAvatarsFromFile(avatarID);
             return result;
         }
 
@@ -544,7 +543,7 @@ namespace AAAvatarAccessBridge
         public Image GetAvatarImageFromID(string avatarID)
         {
             Image result = null;
-            Avatar avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             if (avatarObj != null)
             {
                 result = avatarObj.Image;
@@ -582,9 +581,9 @@ namespace AAAvatarAccessBridge
         public Image GetObjectImageFromObjectID(string avatarID, string objID)
         {
             Image img = null;
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
-            AAAvatar avatarObj1 = new AAAvatar(avatarObj);
-            img = avatarObj1.GetObjectImageFromObjectID(objID);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            AAAvatar aaAvatar = new AAAvatar(avatarObj);
+            img = aaAvatar.GetObjectImageFromObjectID(objID);
             return img;
         }
         /// <summary>
@@ -624,7 +623,7 @@ namespace AAAvatarAccessBridge
         /// <returns></returns>
         public Avatar SaveAAObjectNodeToAvatar(string avatarID, string objID, AAObjectNode objToSave)
         {
-            Avatar avatar = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatar = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             if (avatar != null)
             {
                 SaveAAObjectNodeToAvatar(avatar, objID, objToSave);
@@ -650,7 +649,7 @@ namespace AAAvatarAccessBridge
                     {
                         return result;
                     }
-                    avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+                    avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
                     Avatar newAvatar = new Avatar(avatarFile);
                     CommonMethodsObj.SetAvatarPropertyFromOnetoOther(avatarObj, newAvatar);
                     avatarFileObj_To.AddAvatarToFile(newAvatar);
@@ -689,7 +688,7 @@ namespace AAAvatarAccessBridge
                     {
                         return result;
                     }
-                    avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+                    avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
                     Avatar newAvatar = new Avatar(avatarFile);
                     CommonMethodsObj.SetAvatarPropertyFromOnetoOther(avatarObj, newAvatar);
                     avatarFileObj_To.AddAvatarToFile(newAvatar);
@@ -738,7 +737,7 @@ namespace AAAvatarAccessBridge
                     {
                         bool isSameIdPresent = false;
                         string orgAvatarName = string.Empty;
-                        Avatar existAvatarObj = AvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
+                        Avatar existAvatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
                         if (existAvatarObj != null)
                         {
                             isSameIdPresent = true;
@@ -755,8 +754,8 @@ namespace AAAvatarAccessBridge
                                 {
                                     orgAvatarName = "Unknown";
                                 }
-                                MemoryBoxResult result1 = mb.ShowMemoryDialog("Replace existing Avatar \"" + orgAvatarName + "\" with the Avatar \"" + orgAvatar.Name + "\" ?", "Multiple Avatars Detected");
-                                switch (result1)
+                                MemoryBoxResult memoryResult = mb.ShowMemoryDialog("Replace existing Avatar \"" + orgAvatarName + "\" with the Avatar \"" + orgAvatar.Name + "\" ?", "Multiple Avatars Detected");
+                                switch (memoryResult)
                                 {
                                     case MemoryBoxResult.YesToAll:
                                         yesToAll = true;
@@ -779,22 +778,22 @@ namespace AAAvatarAccessBridge
                             {
                                 if (isSameIdPresent)
                                 {
-                                    Avatar destAvatar = AvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
+                                    Avatar destAvatar = aaAvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
                                     CommonMethodsObj.SetAvatarPropertyFromOnetoOther(orgAvatar, destAvatar);
                                 }
                                 else
                                 {
-                                    Avatar destAvatar = new Avatar(AvatarFileObj.GetAvatarFile());
+                                    Avatar destAvatar = new Avatar(aaAvatarFileObj.GetAvatarFile());
                                     CommonMethodsObj.SetAvatarPropertyFromOnetoOther(orgAvatar, destAvatar);
-                                    AvatarFileObj.AddAvatarToFile(destAvatar);
+                                    aaAvatarFileObj.AddAvatarToFile(destAvatar);
                                 }
                             }
                         }
                         else
                         {
-                            Avatar destAvatar = new Avatar(AvatarFileObj.GetAvatarFile());
+                            Avatar destAvatar = new Avatar(aaAvatarFileObj.GetAvatarFile());
                             CommonMethodsObj.SetAvatarPropertyFromOnetoOther(orgAvatar, destAvatar);
-                            AvatarFileObj.AddAvatarToFile(destAvatar);
+                            aaAvatarFileObj.AddAvatarToFile(destAvatar);
                         }
                         conflictCheck = false;
                         yes = false;
@@ -835,7 +834,7 @@ namespace AAAvatarAccessBridge
                     {
                         bool isSameIdPresent = false;
                         string orgAvatarName = string.Empty;
-                        Avatar existAvatarObj = AvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
+                        Avatar existAvatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
                         if (existAvatarObj != null)
                         {
                             isSameIdPresent = true;
@@ -855,8 +854,8 @@ namespace AAAvatarAccessBridge
                                 }
                                 mb.Title = TA.Common.Routines.GetProductTitle();
                                 mb.LabelText = "Replace existing Avatar \"" + orgAvatarName + "\" with the Avatar \"" + orgAvatar.Name + "\" ?" + Environment.NewLine + Environment.NewLine + "(Yes: Import Avatar, No:Do not import Avatar, No to all: Do not import any )";
-                                MemoryBoxResult result1 = mb.ShowMemoryDialog();
-                                switch (result1)
+                                MemoryBoxResult memoryResult = mb.ShowMemoryDialog();
+                                switch (memoryResult)
                                 {
                                     case MemoryBoxResult.YesToAll:
                                         yesToAll = true;
@@ -879,23 +878,23 @@ namespace AAAvatarAccessBridge
                             {
                                 if (isSameIdPresent)
                                 {
-                                    Avatar destAvatar = AvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
+                                    Avatar destAvatar = aaAvatarFileObj.GetAvatarFromAvatarID(orgAvatar.ID);
                                     CommonMethodsObj.SetAvatarPropertyFromOnetoOther(orgAvatar, destAvatar);
                                 }
                                 else
                                 {
-                                    Avatar destAvatar = new Avatar(AvatarFileObj.GetAvatarFile());
+                                    Avatar destAvatar = new Avatar(aaAvatarFileObj.GetAvatarFile());
                                     CommonMethodsObj.SetAvatarPropertyFromOnetoOther(orgAvatar, destAvatar);
-                                    AvatarFileObj.AddAvatarToFile(destAvatar);
+                                    aaAvatarFileObj.AddAvatarToFile(destAvatar);
                                     overWriteAvatarIds.Add(orgAvatar.ID);
                                 }
                             }
                         }
                         else
                         {
-                            Avatar destAvatar = new Avatar(AvatarFileObj.GetAvatarFile());
+                            Avatar destAvatar = new Avatar(aaAvatarFileObj.GetAvatarFile());
                             CommonMethodsObj.SetAvatarPropertyFromOnetoOther(orgAvatar, destAvatar);
-                            AvatarFileObj.AddAvatarToFile(destAvatar);
+                            aaAvatarFileObj.AddAvatarToFile(destAvatar);
                         }
                         conflictCheck = false;
                         yes = false;
@@ -940,7 +939,7 @@ namespace AAAvatarAccessBridge
                 }
                 for (int i = 0; i < avatarID.Length; i++)
                 {
-                    Avatar pickAvatar = AvatarFileObj.GetAvatarFromAvatarID(avatarID[i]);
+                    Avatar pickAvatar = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID[i]);
                     Avatar expAvatar = new Avatar(expAvatarFile);
                     CommonMethodsObj.SetAvatarPropertyFromOnetoOther(pickAvatar, expAvatar);
                     expAvatarFile.Avatars.Add(expAvatar);
@@ -962,7 +961,7 @@ namespace AAAvatarAccessBridge
             AAObjectNode aaObj = null;
             try
             {
-                avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+                avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
                 AAAvatar avatar = new AAAvatar(avatarObj);
                 aaObj = avatar.GetAAObjectNodeFromObjectID(objID);
             }
@@ -1003,9 +1002,9 @@ namespace AAAvatarAccessBridge
         public WindowStructure GetAvatarWindowDetails(string avatarID)
         {
             WindowStructure wndStruct = new WindowStructure();
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
-            AAAvatar avatarObj1 = new AAAvatar(avatarObj);
-            avatarObj1.GetWindowStructFromAvatar(out wndStruct);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            AAAvatar aaAvatar = new AAAvatar(avatarObj);
+            aaAvatar.GetWindowStructFromAvatar(out wndStruct);
             return wndStruct;
         }
 
@@ -1019,14 +1018,14 @@ namespace AAAvatarAccessBridge
         /// <returns></returns>
         public Avatar UpdateWindowAvatar(WindowStructure wndStruct, System.Drawing.Image avatarImage, AAOABTechnology avatarTech, string avatarIDToUpdate)
         {
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarIDToUpdate);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarIDToUpdate);
             SetWindowAvatarProperty(wndStruct, avatarImage, avatarTech, Avatar.AvatarTypes.Window,true);
-            AAObjectNode objNode1 = GetObjNodeFromWindowHandle(wndStruct.Handle, avatarTech, AAOABTechnologyMode.AAOABTechModeActivation);
-            if (objNode1 != null)
+            AAObjectNode aaObj = GetObjNodeFromWindowHandle(wndStruct.Handle, avatarTech, AAOABTechnologyMode.AAOABTechModeActivation);
+            if (aaObj != null)
             {
                 ObjectNode eObjectnode = new ObjectNode();
-                CommonMethodsObj.SetObjectNodeFromAAObjectNode(eObjectnode, objNode1);
-                CommonMethodsObj.SetObjectRootNodeFromAAObjectNodeTree(eObjectnode, objNode1);
+                CommonMethodsObj.SetObjectNodeFromAAObjectNode(eObjectnode, aaObj);
+                CommonMethodsObj.SetObjectRootNodeFromAAObjectNodeTree(eObjectnode, aaObj);
                 AAAvatar avatar = new AAAvatar(avatarObj);
                 avatar.UpdateAvatarRootNode(eObjectnode);
                 avatarObj.RootNode = eObjectnode;
@@ -1045,7 +1044,7 @@ namespace AAAvatarAccessBridge
         /// <returns></returns>
         public Avatar UpdateAvatar(string avatarID, Avatar newAvatar)
         {
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             CommonMethodsObj.SetAvatarPropertyFromOnetoOther(newAvatar, avatarObj);
             return avatarObj;
         }
@@ -1062,7 +1061,7 @@ namespace AAAvatarAccessBridge
         /// <returns></returns>
         public Avatar UpdateObjectAvatar(WindowStructure wndStruct, System.Drawing.Image avatarImage, AAObjectNode aaObjectNode, AAOABTechnology avatarTech, string avatarIDToUpdate)
         {
-            avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarIDToUpdate);
+            avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarIDToUpdate);
 
             SetWindowAvatarProperty(wndStruct, avatarImage, avatarTech, Avatar.AvatarTypes.Object, true);
             if (aaObjectNode != null)
@@ -1072,7 +1071,6 @@ namespace AAAvatarAccessBridge
                 CommonMethodsObj.SetObjectNodeFromAAObjectNode(objectnode, aaObjectNode);
                 CommonMethodsObj.SetObjectRootNodeChildFromAAObjectNodeItems(objectnode, aaObjectNode);
                 CommonMethodsObj.SetObjectRootNodeFromAAObjectNodeTree(objectnode, aaObjectNode);
-                AAAvatar aaavatar = new AAAvatar(avatarObj);
 
                 string id = avatarObj.RootNode.Attributes[AAOABObjectPropertyName.ObjectId.ToString()];
                 objectnode.Attributes[AAOABObjectPropertyName.ObjectId.ToString()] = id;
@@ -1088,7 +1086,7 @@ namespace AAAvatarAccessBridge
         /// <returns></returns>
         public Avatar GetAvatarFromID(string avatarID)
         {
-            Avatar newAvatar = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar newAvatar = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             return newAvatar;
         }
         /// <summary>
@@ -1098,7 +1096,7 @@ namespace AAAvatarAccessBridge
         /// <returns></returns>
         public string GetAvatarUniqueIDFromID(string avatarID)
         {
-            Avatar avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             return avatarObj.UpdateID;
         }
 
@@ -1109,7 +1107,7 @@ namespace AAAvatarAccessBridge
         /// <returns></returns>
         public string GetAvatarWindowTitleIDFromID(string avatarID)
         {
-            Avatar avatarObj = AvatarFileObj.GetAvatarFromAvatarID(avatarID);
+            Avatar avatarObj = aaAvatarFileObj.GetAvatarFromAvatarID(avatarID);
             return avatarObj.WindowTitleID;
         }
         #endregion

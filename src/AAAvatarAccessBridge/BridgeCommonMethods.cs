@@ -174,7 +174,6 @@ namespace AAAvatarAccessBridge
                 rowImage.Save(memoryStream, ImageFormat.Bmp);
                 memoryStream.Position = 0;
 
-                mappedObject = new Bitmap(1, 1);
                 mappedObject = Image.FromStream(memoryStream);
             }
             catch (Exception)
