@@ -494,14 +494,14 @@ namespace AAAvatarAccessBridge
             searchedCriteria.Add(AAOABObjectPropertyName.ObjectPath);
         }
 
-        private bool IsObjectPresentInForTheSearchedCriteria(ObjectNode currNode, ObjectNode searchedNode, List<object> searchedCriteria)
+        private bool IsObjectPresentInForTheSearchedCriteria(ObjectNode currNode, ObjectNode searchedNode, List<object> nodeSearchCriteria)
         {
             bool retResult = false;
             try
             {
-                foreach (object critName in searchedCriteria)
+                foreach (object critName in nodeSearchCriteria)
                 {
-                    if(this.searchedCriteria.Contains(critName))
+                    if(searchedCriteria.Contains(critName))
                     {
                         retResult = true;
                         continue;

@@ -12,14 +12,14 @@ namespace AAAvatarAccessBridge
     /// </summary>
     public class AAAvatarFile
     {
-        private AvatarFile aaAvatarFile = null;
+        private AvatarFile avatarFile = null;
         private List<string> avatarIdsList;
 
         public AAAvatarFile(AvatarFile aFile)
         {
-            aaAvatarFile = aFile;
+            avatarFile = aFile;
             avatarIdsList = new List<string>();
-            foreach (Avatar avtr in aaAvatarFile.Avatars)
+            foreach (Avatar avtr in avatarFile.Avatars)
             {
                 avatarIdsList.Add(avtr.ID);
             }
@@ -43,7 +43,7 @@ namespace AAAvatarAccessBridge
                     ignoreAvatarids = new List<string>();
                 }
 
-                foreach (Avatar avt in aaAvatarFile.Avatars)
+                foreach (Avatar avt in avatarFile.Avatars)
                 {
                     if (avt.Type == avatarType && !avt.ID.Equals(selectedAvatarID) && !ignoreAvatarids.Contains(avt.ID))
                     {
@@ -148,7 +148,7 @@ try{
         {
             bool result = false;
 
-            aaAvatarFile.Avatars.Add(aaAvatar);
+            avatarFile.Avatars.Add(aaAvatar);
             avatarIdsList.Add(aaAvatar.ID);
             result = true;
 
@@ -177,7 +177,7 @@ try{
                     if (avtr != null)
                     {
                         avatarIdsList.Remove(avtr.ID);
-                        aaAvatarFile.Avatars.Remove(avtr);
+                        avatarFile.Avatars.Remove(avtr);
                         result = true;
                     }
                 }
@@ -195,7 +195,7 @@ try{
         {
             bool result = false;
 
-              aaAvatarFile.Save();
+              avatarFile.Save();
               return result;
         }
 
@@ -208,7 +208,7 @@ try{
         {
             bool result = false;
 
-            aaAvatarFile.Save(path);
+            avatarFile.Save(path);
             return result;
         }
 
@@ -222,7 +222,7 @@ try{
             Avatar avatarAdd = null;
             try
             {
-                foreach (Avatar avt in aaAvatarFile.Avatars)
+                foreach (Avatar avt in avatarFile.Avatars)
                 {
                     if (avt.ID.Equals(avatarID))
                     {
@@ -262,7 +262,7 @@ try{
             {
                 if (wndStruct.Title != string.Empty)
                 {
-                    foreach (Avatar avt in aaAvatarFile.Avatars)
+                    foreach (Avatar avt in avatarFile.Avatars)
                     {
                         if (avt.Type == Avatar.AvatarTypes.Object && !avt.ID.Equals(selectedAvatarID) && !ignoreAvatarIds.Contains(avt.ID) && wndStruct.Title.Equals(avt.WindowTitle))
                         {
@@ -301,7 +301,7 @@ try{
 
             try
             {
-                foreach (Avatar avt in aaAvatarFile.Avatars)
+                foreach (Avatar avt in avatarFile.Avatars)
                 {
                     if (avt.Type == Avatar.AvatarTypes.Object && !avt.ID.Equals(selectedAvatarID) && !ignoreAvatarIds.Contains(avt.ID))
                     {
@@ -331,7 +331,7 @@ try{
         /// <returns></returns>
         public AvatarFile GetAvatarFile()
         {
-            return aaAvatarFile;
+            return avatarFile;
         }
     }
 }
